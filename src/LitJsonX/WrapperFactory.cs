@@ -1,0 +1,7 @@
+namespace LitJsonX
+{
+	/// <summary>
+	/// Creates a new, empty IJsonWrapper on each call.
+	/// </summary>
+	public delegate IJsonWrapper WrapperFactory ();
+}
