@@ -256,7 +256,7 @@ public class other_CommonUtil : MonoBehaviour {
 
 	private  bool IsResLoaded()
 	{
-		return File.Exists (DestinationPathinSdcard + "race_scenes_" + RiseSdk.Instance.GetConfig (9));
+		return File.Exists (DestinationPathinSdcard + AbpkgName.ToLower()+"race_scenes_" + RiseSdk.Instance.GetConfig (9));
 	}
 
 	private  bool IsABCarResLoaded()
@@ -265,7 +265,7 @@ public class other_CommonUtil : MonoBehaviour {
 		CreateDir (destinationDir);
 		CreateDir (destinationDir + ".xxracingzz/");
 		
-		return File.Exists (DestinationPathinSdcard);
+		return File.Exists (DestinationPathinSdcard + AbpkgName);
 	}
 	
 	//加载实体车模型
