@@ -126,6 +126,20 @@ public class ShowroomTests : Scene
 		Assert.False(showroom.Loading.activeSelf);
 	}
 
+	[Theory, InlineData(true), InlineData(false)]
+	public void FilesAlreadyInStorageAreNotCopiedAgain(bool car)
+	{
+		string file = Storage + (car ? "car_12c_show" : "City/AssetBundles/Android/cityrace_scenes_7");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, "kept");
+		showroom.IsABCAR = car;
+		Host.Run(0.1f);
+		RiseSdkListener.ReceiveServerExtra(car ? CarExtra : SceneExtra);
+		Host.Run(0.2f);
+		Assert.Equal("kept", File.ReadAllText(file));
+		Assert.False(showroom.Loading.activeSelf);
+	}
+
 	[Fact]
 	public void InstalledGameIsLaunchedAfterTheCopyAndTheShowroomQuitsOnceLoaded()
 	{
