@@ -21,7 +21,7 @@ namespace UnityEngine
 			if (original is null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject gameObject = original as GameObject;
-			Object copy = gameObject != null ? gameObject.Copy(null) : (Object)original.MemberwiseClone();
+			Object copy = gameObject != null ? gameObject.Copy(null) : original.Clone();
 			copy.name = original.name + "(Clone)";
 			return (T)copy;
 		}
