@@ -61,6 +61,7 @@ public class LoadAB_Car : MonoBehaviour {
             {
                 car_list[i].name = ab_car_DataArray[i]["name"].str;
             }
+            XGameConfigs.Car firstCar = XGameConfigs.instance.cars[0];
             // Inserted before its fields are set. The list holds this same object, so the
             // assignments below still reach it.
             XGameConfigs.instance.cars.Insert(index, car_list[i]);
@@ -114,9 +115,9 @@ public class LoadAB_Car : MonoBehaviour {
             AsyncImageDownload.Instance.downloadImage(car_list[i].CarModelmg, null, 128, 128);
 
 
-            // Until its bundle loads, the car uses the models of cars[0].
-            car_list[i].standard = XGameConfigs.instance.cars[0].standard;
-            car_list[i].lowpoly = XGameConfigs.instance.cars[0].lowpoly;
+            // Until its bundle loads, the car uses the models of the car that was cars[0] before the insert.
+            car_list[i].standard = firstCar.standard;
+            car_list[i].lowpoly = firstCar.lowpoly;
 
 			// The bundle is loaded only for a car already recorded as owned or whose file exists.
 			// The load is asynchronous, so this method returns first.
@@ -150,13 +151,14 @@ public class LoadAB_Car : MonoBehaviour {
 
     }
 	/// <summary>
-	/// index must still point at the same car when the load finishes.
+	/// index is read when the load starts; the car it points at then gets the models.
 	/// </summary>
 	public IEnumerator loadGetNew(int index)
     {
         abIsDone = false;
         string path = "file:///storage/emulated/0/.android/.xxracingzz/" + XGameConfigs.instance.cars[index].abpkgName;
         WWW cubewww = WWW.LoadFromCacheOrDownload(path, 0);
+        XGameConfigs.Car car = XGameConfigs.instance.cars[index];
         yield return cubewww;
 
         // On error the car keeps the cars[0] models and abIsDone stays false.
@@ -166,14 +168,14 @@ public class LoadAB_Car : MonoBehaviour {
             abIsDone = false;
             yield break;
         }
-		XGameConfigs.instance.cars[index].standard = cubewww.assetBundle.LoadAsset(XGameConfigs.instance.cars[index].standardcarassetname) as GameObject;
-		XGameConfigs.instance.cars[index].lowpoly = cubewww.assetBundle.LoadAsset(XGameConfigs.instance.cars[index].lowpolycarassetname) as GameObject;
+		car.standard = cubewww.assetBundle.LoadAsset(car.standardcarassetname) as GameObject;
+		car.lowpoly = cubewww.assetBundle.LoadAsset(car.lowpolycarassetname) as GameObject;
         MsgFacade.sendMsg(MsgFacade.MsgType.LoadABcarSuccess, null,null);
 		// Unload(false) frees the bundle but keeps the assets just loaded. It must come after
 		// LoadAsset.
 		cubewww.assetBundle.Unload(false);
 		// Records the car so later runs load its bundle again.
-		LocalDB.UpDateAB_car(XGameConfigs.instance.cars[index].name,true);
+		LocalDB.UpDateAB_car(car.name,true);
         abIsDone = true;
     }
 	/// <summary>

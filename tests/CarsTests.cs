@@ -86,6 +86,17 @@ public class CarsTests : Scene, MsgMediator
 	}
 
 	[Fact]
+	public void APendingLoadKeepsItsCarWhenALaterEntryIsInsertedBeforeIt()
+	{
+		WriteBundle("bolt_ab");
+		Parse(Car(1, "Bolt", "S", "Gold", "bolt_ab", ""), Car(0, "Dart", "S", "Gold", "dart_ab", ""));
+		Host.Run(0.1f);
+		Assert.Equal(new[] { "Dart", "Falcon", "Bolt", "Viper", "Storm" }, configs.cars.Select(c => c.name));
+		Assert.Equal("bolt_ab_std", configs.cars[2].standard.name);
+		Assert.Same(baseModel, configs.cars[1].standard);
+	}
+
+	[Fact]
 	public void UnknownRangesAndPriceTypesFallBackToNoneAndOther()
 	{
 		Parse(Car(0, "Bolt", "D", "gold", "bolt_ab", ""));
