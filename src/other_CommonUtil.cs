@@ -31,7 +31,7 @@ public class other_CommonUtil : MonoBehaviour {
 		// initialised instance.
 		RiseSdk.Instance.Init();
 		// Server extra data comes in through this event. It takes priority over the local fallback
-		// read in Start.
+		// read in Start when it comes within the fallback's five seconds.
 		RiseSdkListener.OnReceiveServerExtra += new System.Action<string>(ReadRawJsonData);
 	}
 	
@@ -41,7 +41,7 @@ public class other_CommonUtil : MonoBehaviour {
 		// Only the car showroom has a body mesh to recolour.
 		if (!IsABCAR)
 			return;
-		GameObject BodyNor=CarRoot.transform.Find(AbpkgName+"(Clone)/Meshes/Body").gameObject;
+		Transform BodyNor=CarRoot.transform.Find(AbpkgName+"(Clone)/Meshes/Body");
 		if(BodyNor!=null)
 			BodyNor.GetComponent<MeshRenderer>().material.color=item.color;
 	}
@@ -82,8 +82,10 @@ public class other_CommonUtil : MonoBehaviour {
 		// Gives the server callback five seconds to arrive. If it has not come by then, the
 		// locally held extra data is used instead.
 		yield return new WaitForSeconds(5);
-		if(!ReadNewJsoned)
+		if(!ReadNewJsoned){
+			ReadNewJsoned = true;
 			initdata(RiseSdk.Instance.GetExtraData ());
+		}
 	}
 	
 	/// <summary>
@@ -134,7 +136,10 @@ public class other_CommonUtil : MonoBehaviour {
 	}
 
 	private void ReadRawJsonData(string json){
-		// Set before initdata so the Start fallback will not parse the data a second time.
+		// Set before initdata so the Start fallback will not parse the data a second time. Data that
+		// comes after the fallback has run is ignored, so the showroom starts once.
+		if(ReadNewJsoned)
+			return;
 		ReadNewJsoned = true;
 		initdata (json);
 	}
@@ -194,7 +199,7 @@ public class other_CommonUtil : MonoBehaviour {
 	{
 		WWW w  = new WWW (url);
 		yield return w;
-		if (w.isDone) {
+		if (w.isDone && w.error == null) {
 			byte[] model = w.bytes;
 			int length = model.Length;	
 			CreateModelFile(destinationpath,filename,model,length);

@@ -105,6 +105,17 @@ public class ShowroomTests : Scene
 	}
 
 	[Fact]
+	public void AnEventAfterTheFallbackHasRunDoesNotStartTheShowroomAgain()
+	{
+		showroom.IsABCAR = true;
+		RiseSdk.Instance.extraData = CarExtra.Replace("12C", "Local");
+		Host.Run(5.2f);
+		RiseSdkListener.ReceiveServerExtra(CarExtra);
+		Host.Run(1);
+		Assert.Equal("Local", showroom.name.text);
+	}
+
+	[Fact]
 	public void AnAbNameThatIsNotAPlainFileNameKeepsTheNameThatWasThere()
 	{
 		showroom.IsABCAR = true;
