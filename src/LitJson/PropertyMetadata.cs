@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 
-namespace LitJsonX
+namespace LitJson
 {
 	/// <summary>
 	/// IsField says how Info is to be read. Type holds the member's value type.

@@ -1,4 +1,4 @@
-namespace LitJsonX
+namespace LitJson
 {
 	/// <summary>
 	/// The internal version converts an untyped object, and the public generic version maps TJson

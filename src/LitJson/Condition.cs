@@ -1,4 +1,4 @@
-namespace LitJsonX
+namespace LitJson
 {
 	/// <summary>
 	/// Where the writer currently is inside the JSON it is producing.

@@ -1,4 +1,4 @@
-namespace LitJsonX
+namespace LitJson
 {
 	/// <summary>
 	/// Creates a new, empty IJsonWrapper on each call.
