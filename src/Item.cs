@@ -57,13 +57,13 @@ public class Item : MonoBehaviour {
     // 用于障碍物碰撞车辆时的特效
     void OnCollisionEnter (Collision colInfo) {
         // The car's collider may sit on a child, so one parent level is checked as well.
-        XCarController temp = colInfo.transform.GetComponent<XCarController>();
-        if (temp == null && colInfo.transform.parent != null) {
-            temp = colInfo.transform.parent.GetComponent<XCarController>();
+        XCarController car = colInfo.transform.GetComponent<XCarController>();
+        if (car == null && colInfo.transform.parent != null) {
+            car = colInfo.transform.parent.GetComponent<XCarController>();
         }
-        if (temp != null) {
+        if (car != null) {
             // The sound plays on every contact by a non-AI car, even after beHit is set.
-            if (hitCarSndName != null && hitCarSndName.Length > 0 && !temp.isAI)
+            if (hitCarSndName != null && hitCarSndName.Length > 0 && !car.isAI)
                 AudioPlayer.instance.playSound(hitCarSndName);
                 
             // beHit makes each reaction fire only once until reset() clears it.
@@ -73,7 +73,7 @@ public class Item : MonoBehaviour {
                     // 障碍物
                     case ItemType.Obstacle :
                         // Only the player's car raises the tip and cityBreakCount.
-                        if (temp == RaceScene.instance.playerCarEngine) {
+                        if (car == RaceScene.instance.playerCarEngine) {
 
                             GameUI.instance.resetTip(GameUI.TipType.CityBreak, true);
                             ++GameUI.instance.cityBreakCount;
@@ -98,9 +98,9 @@ public class Item : MonoBehaviour {
     // 用于氮气和终点线触发车辆时的特效
     void OnTriggerEnter (Collider col) {
         // Uses the root, so a trigger on any child collider of the car still finds the controller.
-        XCarController temp = col.transform.root.GetComponent<XCarController>();
-        if (temp != null) {
-            if (hitCarSndName != null && hitCarSndName.Length > 0 && !temp.isAI)
+        XCarController car = col.transform.root.GetComponent<XCarController>();
+        if (car != null) {
+            if (hitCarSndName != null && hitCarSndName.Length > 0 && !car.isAI)
                 AudioPlayer.instance.playSound(hitCarSndName);
 
             if (! beHit) {
@@ -110,7 +110,7 @@ public class Item : MonoBehaviour {
                     // 氮气黄
                     case ItemType.NitroBlue:
                     case ItemType.NitroYellow:
-                        temp.addNitro(nitroVolume, iType, true);
+                        car.addNitro(nitroVolume, iType, true);
                         recycle();
                         // A pickup reappears after an empty 2-second tween.
                         Go.to(this, 2, new GoTweenConfig()).setOnCompleteHandler((c)=>{reset();});
@@ -121,11 +121,11 @@ public class Item : MonoBehaviour {
                         // Without this, only the first lap would register.
                         beHit = false; // 加上，否则跑多圈不会执行。
                         // 统计圈数
-                        if (!temp.isAI && XGlobal.instance.curCfgMatch.type != XGameConfigs.MatchType.Elimination)
+                        if (!car.isAI && XGlobal.instance.curCfgMatch.type != XGameConfigs.MatchType.Elimination)
                         {
-                            int preLap = temp.getCurLap();          // 之前的圈数
-                            temp.updateLap(1);
-                            int nowLap = temp.getCurLap();          // 之后的圈数
+                            int preLap = car.getCurLap();          // 之前的圈数
+                            car.updateLap(1);
+                            int nowLap = car.getCurLap();          // 之后的圈数
                             // The banner depends on the lap value before and after updateLap(1).
                             // When it reads 0, LAP2 shows for a 2-lap match and FINISH otherwise.
                             if (nowLap == 0)
@@ -168,7 +168,7 @@ public class Item : MonoBehaviour {
                         }
                         else
                         {
-                            temp.updateLap(1);
+                            car.updateLap(1);
                         }
                     break;
                 }
