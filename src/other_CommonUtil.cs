@@ -32,7 +32,7 @@ public class other_CommonUtil : MonoBehaviour {
 		RiseSdk.Instance.Init();
 		// Server extra data comes in through this event. It takes priority over the local fallback
 		// read in Start when it comes within the fallback's five seconds.
-		RiseSdkListener.OnReceiveServerExtra += new System.Action<string>(ReadRawJsonData);
+		RiseSdkListener.OnReceiveServerExtra += ReadRawJsonData;
 	}
 	
 	//切换车辆颜色
