@@ -157,8 +157,8 @@ public class other_CommonUtil : MonoBehaviour {
 		if(IsABCAR)
 		{
 			// For example, CarRange "2" loads the sprite at RaceFieldTextures/CarRank/Range2.
-			string curername="RaceFieldTextures/CarRank/Range"+jsonObj.GetField("CarRange").str;
-			RangeCar.sprite=Instantiate(Resources.Load(curername,typeof(Sprite))) as Sprite;
+			string rangeSpriteName="RaceFieldTextures/CarRank/Range"+jsonObj.GetField("CarRange").str;
+			RangeCar.sprite=Instantiate(Resources.Load(rangeSpriteName,typeof(Sprite))) as Sprite;
 			name.text=jsonObj.GetField("name").str;
 			SetCarX(jsonObj.GetField("topSpeed").f,jsonObj.GetField("acc").f,
 			        jsonObj.GetField("nosSpeed").f,jsonObj.GetField("handle").f);
