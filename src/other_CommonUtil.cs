@@ -201,8 +201,7 @@ public class other_CommonUtil : MonoBehaviour {
 		yield return w;
 		if (w.isDone && w.error == null) {
 			byte[] model = w.bytes;
-			int length = model.Length;	
-			CreateModelFile(destinationpath,filename,model,length);
+			CreateModelFile(destinationpath,filename,model,model.Length);
 		}
 	}
 	
