@@ -82,10 +82,8 @@ public class other_CommonUtil : MonoBehaviour {
 		// Gives the server callback five seconds to arrive. If it has not come by then, the
 		// locally held extra data is used instead.
 		yield return new WaitForSeconds(5);
-		if(!ReadNewJsoned){
-			ReadNewJsoned = true;
-			initdata(RiseSdk.Instance.GetExtraData ());
-		}
+		if(!ReadNewJsoned)
+			ReadRawJsonData(RiseSdk.Instance.GetExtraData ());
 	}
 	
 	/// <summary>
