@@ -156,9 +156,9 @@ public class LoadAB_Car : MonoBehaviour {
 	public IEnumerator loadGetNew(int index)
     {
         abIsDone = false;
-        string path = "file:///storage/emulated/0/.android/.xxracingzz/" + XGameConfigs.instance.cars[index].abpkgName;
-        WWW cubewww = WWW.LoadFromCacheOrDownload(path, 0);
         XGameConfigs.Car car = XGameConfigs.instance.cars[index];
+        string path = "file:///storage/emulated/0/.android/.xxracingzz/" + car.abpkgName;
+        WWW cubewww = WWW.LoadFromCacheOrDownload(path, 0);
         yield return cubewww;
 
         // On error the car keeps the cars[0] models and abIsDone stays false.
